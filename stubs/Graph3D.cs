@@ -17,7 +17,7 @@ namespace Graph3D
     public Color Color = Color.FromArgb(0, 0, 0, 0); // ещё не окрашен
     Quaternion rotation = Quaternion.Identity;
 
-    public Object3D(Point3D position)
+    internal Object3D(Point3D position)
     {
       Position = position;
       Graph3D.scene.Add(this);
@@ -46,7 +46,7 @@ namespace Graph3D
     }
 
     // Копия с тем же состоянием, новая в сцене и видна
-    protected Object3D CloneInScene()
+    internal Object3D CloneInScene()
     {
       var o = (Object3D)MemberwiseClone();
       o.Visible = true;
@@ -57,14 +57,14 @@ namespace Graph3D
 
   public class BoxT : Object3D
   {
-    public BoxT(Point3D position) : base(position)
+    internal BoxT(Point3D position) : base(position)
     {
     }
   }
 
   public class CubeT : Object3D
   {
-    public CubeT(Point3D position) : base(position)
+    internal CubeT(Point3D position) : base(position)
     {
     }
 
@@ -76,7 +76,7 @@ namespace Graph3D
 
   public class RectangleT : Object3D
   {
-    public RectangleT(Point3D position) : base(position)
+    internal RectangleT(Point3D position) : base(position)
     {
     }
 
@@ -92,7 +92,7 @@ namespace Graph3D
     Object3D obj;
     Vector3D offset;
 
-    public AnimationT(Object3D obj, Vector3D offset)
+    internal AnimationT(Object3D obj, Vector3D offset)
     {
       this.obj = obj;
       this.offset = offset;
