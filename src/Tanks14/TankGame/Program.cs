@@ -11,7 +11,7 @@ using System.Windows.Input;
 using GraphWPFBase;
 using static System.Math;
 
-namespace j //Program
+namespace TankGame
 {
   public class Program
   {
