@@ -59,8 +59,8 @@ namespace TankGame
     [STAThread]
     public static void Main()
     {
-      Init1();
-      Init2();
+      InitModules();
+      InitVariables();
       InitGraph();
       Graph3D_implementation______.Graph3D_implementation______.__FinalizeModule__();
       GraphWPFBase_implementation______.GraphWPFBase_implementation______.__FinalizeModule__();
@@ -498,7 +498,7 @@ namespace TankGame
       return;
     }
     
-    public static void Init1()
+    public static void InitModules()
     {
       if(isInitialized)
       {
@@ -514,7 +514,7 @@ namespace TankGame
       Graph3D_implementation______.Graph3D_implementation______.__InitModule__();
     }
     
-    public static void Init2()
+    public static void InitVariables()
     {
       mat = ImageMaterial("Cells1.png",0.25,0.25);
       matCell = ImageMaterial("Cells2.png",0.25,0.25);
