@@ -316,8 +316,7 @@ namespace TankGame
         {
           for(int i = 0; i <= COLS - 1; i += 1)
           {
-            var _tmp1 = cells[i,j];
-            if(_tmp1 != null) _tmp1.Destroy();
+            cells[i,j]?.Destroy();
           }
           
         }
@@ -329,8 +328,7 @@ namespace TankGame
         {
           for(int i = 0; i <= COLS - 1; i += 1)
           {
-            var _tmp2 = blocks[i,j];
-            if(_tmp2 != null) _tmp2.Destroy();
+            blocks[i,j]?.Destroy();
           }
           
         }
@@ -363,14 +361,14 @@ namespace TankGame
 //Игра окончена, если игрок достиг выхода из Лаб
     public static bool IsGameOver(int col, int row)
     {
-      bool _tmp = (col == END_COL) && (row == END_ROW);
-      if(_tmp)
+      bool atExit = (col == END_COL) && (row == END_ROW);
+      if(atExit)
       {
         flgGameOver = true;
         Println(new object[]{"ПОЗДРАВЛЯЮ!"});
         imageWin.Visible = true;
       }
-      return _tmp;
+      return atExit;
     }
 //Управление игроком
     public static void PlayerMove(int dir)
@@ -383,8 +381,7 @@ namespace TankGame
       int col = current.Item1;
       int row = current.Item2;
       {
-        var _case1 = dir;
-        if(_case1 == LEFT)
+        if(dir == LEFT)
         {
           if(!(labyrinth[col - 1,row] == WALL))
           {
@@ -395,7 +392,7 @@ namespace TankGame
             player.AnimMoveByX(-CELL_SIZE,0.25).Begin();
           }
         }
-        else if(_case1 == RIGHT)
+        else if(dir == RIGHT)
         {
           if(!(labyrinth[col + 1,row] == WALL))
           {
@@ -406,7 +403,7 @@ namespace TankGame
             player.AnimMoveByX(CELL_SIZE,0.25).Begin();
           }
         }
-        else if(_case1 == DOWN)
+        else if(dir == DOWN)
         {
           if(!(labyrinth[col,row - 1] == WALL))
           {
@@ -417,7 +414,7 @@ namespace TankGame
             player.AnimMoveByY(-CELL_SIZE,0.25).Begin();
           }
         }
-        else if(_case1 == UP)
+        else if(dir == UP)
         {
           if(!(labyrinth[col,row + 1] == WALL))
           {
@@ -436,20 +433,19 @@ namespace TankGame
     public static void Window_OnKeyDown(Key key)
     {
       {
-        var _case1 = key;
-        if(_case1 == Key.Right)
+        if(key == Key.Right)
         {
           PlayerMove(RIGHT);
         }
-        else if(_case1 == Key.Left)
+        else if(key == Key.Left)
         {
           PlayerMove(LEFT);
         }
-        else if(_case1 == Key.Up)
+        else if(key == Key.Up)
         {
           PlayerMove(UP);
         }
-        else if(_case1 == Key.Down)
+        else if(key == Key.Down)
         {
           PlayerMove(DOWN);
         }
