@@ -365,7 +365,7 @@ namespace TankGame
       if(atExit)
       {
         flgGameOver = true;
-        Println(new object[]{"ПОЗДРАВЛЯЮ!"});
+        Println("ПОЗДРАВЛЯЮ!");
         imageWin.Visible = true;
       }
       return atExit;
@@ -460,7 +460,7 @@ namespace TankGame
         return;
       }
       Object3D o = Graph3D.Graph3D.FindNearestObject(x,y);
-      if((object)o == (object)imageWin)
+      if(o == imageWin)
       {
         NewGame();
       }
