@@ -243,8 +243,8 @@ namespace TankGame
       bool flgFindPath = false;
       lenPath = 0;
       lenTupik = 0;
-      int myStartCol = 1;
-      int myStartRow = 19;
+      int myStartCol = START_COL;
+      int myStartRow = START_ROW;
       labyrinth[myStartCol,myStartRow] = PATH;
       _stack.Push(1000 * myStartCol + myStartRow);
       lenPath += 1;
@@ -514,9 +514,9 @@ namespace TankGame
     {
       mat = ImageMaterial("Cells1.png",0.25,0.25);
       matCell = ImageMaterial("Cells2.png",0.25,0.25);
-      labyrinth = new int[21,21];
-      cells = new RectangleT[21,21];
-      blocks = new CubeT[21,21];
+      labyrinth = new int[COLS,ROWS];
+      cells = new RectangleT[COLS,ROWS];
+      blocks = new CubeT[COLS,ROWS];
       direction = new int[4 + 1];
       PLAYER_PATH_COLOR = Color.FromArgb(111,255,244,0);
       _stack = new Stack<int>();
