@@ -243,49 +243,49 @@ namespace TankGame
       bool flgFindPath = false;
       lenPath = 0;
       lenTupik = 0;
-      int myStartCol = START_COL;
-      int myStartRow = START_ROW;
-      labyrinth[myStartCol,myStartRow] = PATH;
-      _stack.Push(1000 * myStartCol + myStartRow);
+      int col = START_COL;
+      int row = START_ROW;
+      labyrinth[col,row] = PATH;
+      _stack.Push(1000 * col + row);
       lenPath += 1;
       while (true)
       {
         int v = _stack.Peek();
-        myStartCol = v / 1000;
-        myStartRow = v % 1000;
-        if((myStartCol == END_COL) && (myStartRow == END_ROW))
+        col = v / 1000;
+        row = v % 1000;
+        if((col == END_COL) && (row == END_ROW))
         {
           cells[END_COL,END_ROW].Color = Colors.Green;
           break;
         }
         
         flgFindPath = false;
-        if((myStartRow < ROWS - 1) && labyrinth[myStartCol,myStartRow + 1] == FREE)
+        if((row < ROWS - 1) && labyrinth[col,row + 1] == FREE)
         {
-          labyrinth[myStartCol,myStartRow + 1] = PATH;
-          cells[myStartCol,myStartRow + 1].Color = PATH_COLOR;
-          _stack.Push((myStartCol) * 1000 + myStartRow + 1);
+          labyrinth[col,row + 1] = PATH;
+          cells[col,row + 1].Color = PATH_COLOR;
+          _stack.Push((col) * 1000 + row + 1);
           flgFindPath = true;
         }
-        else if((myStartCol < COLS - 1) && labyrinth[myStartCol + 1,myStartRow] == FREE)
+        else if((col < COLS - 1) && labyrinth[col + 1,row] == FREE)
         {
-          labyrinth[myStartCol + 1,myStartRow] = PATH;
-          cells[myStartCol + 1,myStartRow].Color = PATH_COLOR;
-          _stack.Push((myStartCol + 1) * 1000 + myStartRow);
+          labyrinth[col + 1,row] = PATH;
+          cells[col + 1,row].Color = PATH_COLOR;
+          _stack.Push((col + 1) * 1000 + row);
           flgFindPath = true;
         }
-        else if((myStartRow > 1) && labyrinth[myStartCol,myStartRow - 1] == FREE)
+        else if((row > 1) && labyrinth[col,row - 1] == FREE)
         {
-          labyrinth[myStartCol,myStartRow - 1] = PATH;
-          cells[myStartCol,myStartRow - 1].Color = PATH_COLOR;
-          _stack.Push((myStartCol) * 1000 + myStartRow - 1);
+          labyrinth[col,row - 1] = PATH;
+          cells[col,row - 1].Color = PATH_COLOR;
+          _stack.Push((col) * 1000 + row - 1);
           flgFindPath = true;
         }
-        else if((myStartCol > 1) && labyrinth[myStartCol - 1,myStartRow] == FREE)
+        else if((col > 1) && labyrinth[col - 1,row] == FREE)
         {
-          labyrinth[myStartCol - 1,myStartRow] = PATH;
-          cells[myStartCol - 1,myStartRow].Color = PATH_COLOR;
-          _stack.Push((myStartCol - 1) * 1000 + myStartRow);
+          labyrinth[col - 1,row] = PATH;
+          cells[col - 1,row].Color = PATH_COLOR;
+          _stack.Push((col - 1) * 1000 + row);
           flgFindPath = true;
         }
         
@@ -298,10 +298,10 @@ namespace TankGame
           lenPath -= 1;
           lenTupik += 1;
           v = _stack.Pop();
-          myStartCol = v / 1000;
-          myStartRow = v % 1000;
-          labyrinth[myStartCol,myStartRow] = NOPATH;
-          cells[myStartCol,myStartRow].Color = NOPATH_COLOR;
+          col = v / 1000;
+          row = v % 1000;
+          labyrinth[col,row] = NOPATH;
+          cells[col,row].Color = NOPATH_COLOR;
         }
       }
       PrintInfo();
